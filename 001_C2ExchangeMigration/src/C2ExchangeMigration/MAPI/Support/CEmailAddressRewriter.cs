@@ -1,0 +1,51 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+namespace C2ExchangeMigration.MAPI.Support
+{
+	public class CEmailAddressRewriter : IDisposable
+	{
+		/// <summary>
+		/// Explicit disposal releases the address book, then disposes the AddrBookPtr. Finalization
+		/// only releases, without touching the wrapper object.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				try
+				{
+					this.InternalCleanup(true);
+				}
+				finally
+				{
+					((IDisposable)this.m_pAddrBook).Dispose();
+				}
+			}
+			else
+			{
+				this.InternalCleanup(false);
+			}
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		protected unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool bDisposing)
+		{
+			AddrBookPtr pAddrBook = this.m_pAddrBook;
+			if (pAddrBook.NativePointer != null)
+			{
+				pAddrBook.Release();
+			}
+		}
+
+		protected readonly AddrBookPtr m_pAddrBook;
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using NativeInterop;
+
+namespace C2ExchangeMigration.MAPI.Support
+{
+	public class CMAPIMessages : IDisposable
+	{
+		/// <summary>
+		/// Explicit disposal releases the list, then disposes the MessagesPtr. Finalization only
+		/// releases, because the wrapper may already be finalized.
+		/// </summary>
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				try
+				{
+					this.OnDispose();
+				}
+				finally
+				{
+					((IDisposable)this.m_pMessages).Dispose();
+				}
+			}
+			else
+			{
+				this.OnFinalize();
+			}
+		}
+
+		private void OnDispose()
+		{
+			this.InternalCleanup(true);
+		}
+
+		private void OnFinalize()
+		{
+			this.InternalCleanup(false);
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
+		/// Skips Release when no list pointer is held. bDisposing has no effect.
+		/// </summary>
+		protected unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool bDisposing)
+		{
+			MessagesPtr pMessages = this.m_pMessages;
+			if (pMessages.NativePointer != null)
+			{
+				pMessages.Release();
+			}
+		}
+
+		protected readonly MessagesPtr m_pMessages;
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace NativeInterop
+{
+	public partial class AddrBookPtrBase : IDisposable
+	{
+		public unsafe IAddrBook* NativePointer;
+
+		/// <summary>
+		/// Only the disposing path runs OnDispose; a call with false releases nothing in this
+		/// class.
+		/// </summary>
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				this.OnDispose();
+			}
+		}
+
+		[SpecialName]
+		public unsafe IAddrBook* op_Implicit()
+		{
+			return this.NativePointer;
+		}
+
+		[SpecialName]
+		public unsafe ATL.AddrBookMember* op_MemberSelection()
+		{
+			return (ATL.AddrBookMember*)((void*)this.NativePointer);
+		}
+
+		[return: MarshalAs(UnmanagedType.U1)]
+		[SpecialName]
+		public unsafe bool op_LogicalNot()
+		{
+			return (ulong)((IntPtr)this.NativePointer) == 0uL;
+		}
+
+		public void Dispose()
+		{
+			this.Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+
+		/// <summary>
+		/// Starts empty, so op_LogicalNot reports true until a pointer is set.
+		/// </summary>
+		protected unsafe AddrBookPtrBase()
+		{
+			this.NativePointer = null;
+		}
+	}
+}
