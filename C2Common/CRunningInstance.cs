@@ -1,0 +1,76 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using C2Interop;
+
+namespace C2Common
+{
+	/// <summary>
+	/// Finds another running copy of a program and raises its window.
+	/// </summary>
+	public static class CRunningInstance
+	{
+		/// <summary>
+		/// The other running process of the program whose entry assembly is given, or null.
+		/// </summary>
+		public static Process GetRunningInstance(Assembly assembly)
+		{
+			Process current = Process.GetCurrentProcess();
+			string strLocation = Path.GetFullPath(assembly.Location);
+
+			// Under Mono another managed process is named after the runtime, not the program.
+			Process[] arrProcesses = File.Exists("/proc/self/cmdline")
+				? Process.GetProcesses() : Process.GetProcessesByName(current.ProcessName);
+			foreach (Process process in arrProcesses)
+			{
+				if (process.Id != current.Id && IsRunning(process, strLocation))
+				{
+					return process;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Restores and raises the main window of the given process.
+		/// </summary>
+		public static void BringInstanceToFront(Process process)
+		{
+			IntPtr hWnd = process.MainWindowHandle;
+			CUser32.ShowWindowAsync(hWnd, CUser32.SW_RESTORE);
+			CUser32.SetForegroundWindow(hWnd);
+		}
+
+		/// <summary>
+		/// Where /proc exists (Linux, Mono), the program's file name is looked for among the
+		/// process's arguments; elsewhere the process's main module must be the program.
+		/// </summary>
+		private static bool IsRunning(Process process, string strLocation)
+		{
+			string strCmdLine = "/proc/" + process.Id + "/cmdline";
+			if (!File.Exists("/proc/self/cmdline"))
+			{
+				return string.Equals(process.MainModule.FileName, strLocation, StringComparison.OrdinalIgnoreCase);
+			}
+
+			string[] arrArgs;
+			try
+			{
+				arrArgs = File.ReadAllText(strCmdLine).Split('\0');
+			}
+			catch (IOException)
+			{
+				return false;			// The process has ended meanwhile
+			}
+			foreach (string strArg in arrArgs)
+			{
+				if (strArg.Length > 0 && Path.GetFileName(strArg) == Path.GetFileName(strLocation))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}
