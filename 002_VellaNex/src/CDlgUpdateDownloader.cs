@@ -272,7 +272,7 @@ namespace VellaNex
         {
             try
             {
-                if( e.CloseReason == CloseReason.UserClosing )
+                if( e.CloseReason == CloseReason.UserClosing && this.DialogResult != DialogResult.OK )
                     if( DialogResult.No == MessageBox.Show(
                         "!!Are you sure you want to cancel setup download?",
                         "!!Cancel setup download",

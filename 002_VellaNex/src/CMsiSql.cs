@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using WindowsInstaller;
+using View = WindowsInstaller.View;
 
 namespace VellaNex {
 	public class CMsiSql {

@@ -366,9 +366,9 @@ namespace VellaNex
 	/// Per-product settings stored as one file per upgrade code under CommonApplicationData.
 	/// </summary>
 	[Serializable]
-	class CThreadUpdateCheckerSettings
+	class CProductUpdateSettings
 	{
-		public CThreadUpdateCheckerSettings()
+		public CProductUpdateSettings()
 		{
 		}
 
@@ -395,15 +395,47 @@ namespace VellaNex
 			get { return m_setSkippedUpdates; }
 		}
 
+		System.DateTime m_timeReminder = System.DateTime.MinValue;
+		public System.DateTime ReminderTime
+		{
+			get { return m_timeReminder; }
+			set { m_timeReminder = value; }
+		}
+		public bool IsReminderSet()
+		{
+			return m_timeReminder != System.DateTime.MinValue;
+		}
+		public void ClearReminder()
+		{
+			m_timeReminder = System.DateTime.MinValue;
+		}
+
+		System.DateTime m_timeLastFreeUpdateInstalled = new DateTime(2000, 1, 1);
+		public System.DateTime LastFreeUpdateInstalledTime
+		{
+			get { return m_timeLastFreeUpdateInstalled; }
+			set { m_timeLastFreeUpdateInstalled = value; }
+		}
+
+		public bool IsUpdateSkipped(string strUpdateID)
+		{
+			return m_setSkippedUpdates.Contains(strUpdateID);
+		}
+		public void SkipUpdate(string strUpdateID)
+		{
+			if (!m_setSkippedUpdates.Contains(strUpdateID))
+				m_setSkippedUpdates.Add(strUpdateID);
+		}
+
 		/**
 		 * @brief Load the thread update checker settings for given upgrade code.
 		 * @param strUpgradeCode Upgrade code of the application/product, without the enclosing braces.
 		 * @return Loaded settings, or a new default structure if no file exists.
 		 **/
-		public static CThreadUpdateCheckerSettings Load(string strUpgradeCode)
+		public static CProductUpdateSettings Load(string strUpgradeCode)
 		{
-			CThreadUpdateCheckerSettings settings = new CThreadUpdateCheckerSettings();
-			System.String strConfPath = CThreadUpdateCheckerSettings.GetConfFilePath(strUpgradeCode);
+			CProductUpdateSettings settings = new CProductUpdateSettings();
+			System.String strConfPath = CProductUpdateSettings.GetConfFilePath(strUpgradeCode);
 
 			// If the file does not exist, return a new default object to the caller
 			if(!System.IO.File.Exists(strConfPath))
@@ -418,8 +450,8 @@ namespace VellaNex
 				// holding another type makes ReadObject's result null, and that null is returned.
 				if(fs.Length > 0)
 				{
-					System.Runtime.Serialization.DataContractSerializer serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(CThreadUpdateCheckerSettings));
-					settings = serializer.ReadObject( fs ) as CThreadUpdateCheckerSettings;
+					System.Runtime.Serialization.DataContractSerializer serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(CProductUpdateSettings));
+					settings = serializer.ReadObject( fs ) as CProductUpdateSettings;
 				}
 			}
 
@@ -429,15 +461,15 @@ namespace VellaNex
 		/**
 		 * @brief Store the settings
 		 **/
-		public static void Store(CThreadUpdateCheckerSettings settings, string strUpgradeCode)
+		public static void Store(CProductUpdateSettings settings, string strUpgradeCode)
 		{
-			System.String strConfPath = CThreadUpdateCheckerSettings.GetConfFilePath(strUpgradeCode);
+			System.String strConfPath = CProductUpdateSettings.GetConfFilePath(strUpgradeCode);
 
 			// FileMode.Create truncates any existing file, so a failed write can leave it empty;
 			// Load then treats it as defaults.
 			using(System.IO.FileStream fs = new System.IO.FileStream(strConfPath, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite))
 			{
-				System.Runtime.Serialization.XmlObjectSerializer formatter = new System.Runtime.Serialization.DataContractSerializer(typeof(CThreadUpdateCheckerSettings));
+				System.Runtime.Serialization.XmlObjectSerializer formatter = new System.Runtime.Serialization.DataContractSerializer(typeof(CProductUpdateSettings));
 				formatter.WriteObject( fs, settings );
 				fs.Flush();
 				fs.Close();
@@ -448,7 +480,7 @@ namespace VellaNex
 		 * @brief Get path to the file with configuration data..
 		 * @param strUpgradeCode Upgrade code of the application/product, without the enclosing braces.
 		 */
-		protected static string GetConfFilePath(string strUpgradeCode)
+		internal static string GetConfFilePath(string strUpgradeCode)
 		{
 			System.String specialFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
 			System.String calneLiaFolder = System.IO.Path.Combine(specialFolder, "CalneLia\\CalneLia Autoupdate");
