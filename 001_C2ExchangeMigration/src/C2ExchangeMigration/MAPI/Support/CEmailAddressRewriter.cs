@@ -46,6 +46,11 @@ namespace C2ExchangeMigration.MAPI.Support
 			}
 		}
 
+		public unsafe CEmailAddressRewriter(IAddrBook* p)
+		{
+			this.m_pAddrBook = new AddrBookPtr(p);
+		}
+
 		protected readonly AddrBookPtr m_pAddrBook;
 	}
 }

@@ -65,6 +65,11 @@ namespace C2ExchangeMigration.MAPI.Support
 			}
 		}
 
+		public unsafe CMAPIAddrBook(IAddrBook* p)
+		{
+			this.m_pAddrBook = new AddrBookPtr(p);
+		}
+
 		protected readonly AddrBookPtr m_pAddrBook;
 	}
 }

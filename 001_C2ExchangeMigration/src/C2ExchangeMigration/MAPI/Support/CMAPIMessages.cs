@@ -59,6 +59,11 @@ namespace C2ExchangeMigration.MAPI.Support
 			}
 		}
 
+		public unsafe CMAPIMessages(Native.CMAPIMessagesNative* p)
+		{
+			this.m_pMessages = new MessagesPtr(p);
+		}
+
 		protected readonly MessagesPtr m_pMessages;
 	}
 }
