@@ -129,10 +129,8 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if ((propTag & 0xFFFF) == MAPISubsystem.PT_UNICODE)
 				{
-					byte[] bytes = Encoding.UTF8.GetBytes(new string(value->lpszW));
-					fixed (byte* pBytes = new byte[bytes.Length + 1])
+					fixed (byte* pBytes = Encoding.UTF8.GetBytes(new string(value->lpszW) + "\0"))
 					{
-						Marshal.Copy(bytes, 0, (IntPtr)pBytes, bytes.Length);
 						SetString(result, pBytes);
 					}
 				}
