@@ -12,6 +12,11 @@ namespace C2Common
 	public static class CRunningInstance
 	{
 		/// <summary>
+		/// Linux (Mono): processes are read from /proc.
+		/// </summary>
+		private static readonly bool m_bProcFileSystem = File.Exists("/proc/self/cmdline");
+
+		/// <summary>
 		/// The other running process of the program whose entry assembly is given, or null.
 		/// </summary>
 		public static Process GetRunningInstance(Assembly assembly)
@@ -20,7 +25,7 @@ namespace C2Common
 			string strLocation = Path.GetFullPath(assembly.Location);
 
 			// Under Mono another managed process is named after the runtime, not the program.
-			Process[] arrProcesses = File.Exists("/proc/self/cmdline")
+			Process[] arrProcesses = m_bProcFileSystem
 				? Process.GetProcesses() : Process.GetProcessesByName(current.ProcessName);
 			foreach (Process process in arrProcesses)
 			{
@@ -49,7 +54,7 @@ namespace C2Common
 		private static bool IsRunning(Process process, string strLocation)
 		{
 			string strCmdLine = "/proc/" + process.Id + "/cmdline";
-			if (!File.Exists("/proc/self/cmdline"))
+			if (!m_bProcFileSystem)
 			{
 				return string.Equals(process.MainModule.FileName, strLocation, StringComparison.OrdinalIgnoreCase);
 			}
