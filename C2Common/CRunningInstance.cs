@@ -24,10 +24,8 @@ namespace C2Common
 			Process current = Process.GetCurrentProcess();
 			string strLocation = Path.GetFullPath(assembly.Location);
 
-			// Under Mono another managed process is named after the runtime, not the program.
-			Process[] arrProcesses = m_bProcFileSystem
-				? Process.GetProcesses() : Process.GetProcessesByName(current.ProcessName);
-			foreach (Process process in arrProcesses)
+			// Only processes of the same runtime count; under Mono that is the runtime's file, not the program.
+			foreach (Process process in Process.GetProcessesByName(Path.GetFileNameWithoutExtension(current.MainModule.FileName)))
 			{
 				if (process.Id != current.Id && IsRunning(process, strLocation))
 				{

@@ -82,6 +82,13 @@ namespace Tests
 		public void SecondStartRaisesTheRunningOneAndExits()
 		{
 			Assembly program = typeof(CDlgQuickTourInsideApplication).Assembly;
+			// A process of another runtime whose arguments name the program (a wrapper, say) is no running copy.
+			Process other = Process.Start(new ProcessStartInfo("tail", "-n 0 -f \"" + program.Location + "\"") { UseShellExecute = false });
+			Thread.Sleep(500);
+			Process notCopy = C2Common.CRunningInstance.GetRunningInstance(program);
+			other.Kill();
+			Assert.Null(notCopy);
+
 			using (Process first = Process.Start(new ProcessStartInfo("mono", "\"" + program.Location + "\" -startup") { UseShellExecute = false }))
 			{
 				try
