@@ -74,6 +74,9 @@ namespace Tests
 			}
 		}
 
+		/// <summary>The text of the last message box answered.</summary>
+		public static string LastMessage { get; private set; }
+
 		/// <summary>
 		/// Clicks the message box's button of the given text, if the form is a message box.
 		/// </summary>
@@ -82,6 +85,7 @@ namespace Tests
 			Button button = form.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == strButton);
 			if (!form.GetType().FullName.Contains("MessageBox") || button == null)
 				return false;
+			LastMessage = Field<string>(form, "msgbox_text");
 			button.PerformClick();
 			return true;
 		}

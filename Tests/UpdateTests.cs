@@ -160,7 +160,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void BuyOpensTheBuyPage()
+		public void BuyIsAnsweredAndLoggedAndTheBuyUrlIsInTheErrorReportUnderMono()
 		{
 			CNewUpdateNotificationResponse response = Notify(m_server.Url + "buy.html", dlg =>
 			{
@@ -171,6 +171,7 @@ namespace Tests
 			}, "OK");
 			Assert.Equal(Action.actionBuyUpdate, response.Action);
 			Assert.Contains("User action: Visiting Buy page.", m_server.LogText());
+			Assert.Contains("Failed to open webpage: " + m_server.Url + "buy.html", UpdateServer.LastMessage);
 		}
 
 		[Fact]
@@ -185,11 +186,27 @@ namespace Tests
 		}
 
 		[Fact]
+		public void DownloaderCancelAsksOnceAndNoKeepsItOpen()
+		{
+			// The .msi can't be installed (no COM): after the error report the dialog stays open.
+			bool bReported = false;
+			int iClicks = 0, iAsked = 0;
+			CDlgUpdateDownloader dlg = new CDlgUpdateDownloader(m_server.Url + "files/ExchangeMigration365-4.0.0.msi", new CMsiPackageInstallerSyncImpl(), "Product", m_server.Log);
+			Assert.Equal(DialogResult.Cancel, UpdateServer.Drive(dlg.ShowDialog, form => UpdateServer.Answer(form, "OK") && (bReported = true)
+				|| form.Text == "!!Cancel setup download" && UpdateServer.Answer(form, ++iAsked == 1 ? "No" : "Yes")
+				|| form == dlg && bReported && Application.OpenForms.Count == 1 && iClicks == iAsked && ++iClicks > 0
+					&& dlg.BeginInvoke(new MethodInvoker(UpdateServer.Field<Button>(dlg, "m_wndCancelButton").PerformClick)) != null));
+			Assert.Equal(2, iClicks);
+			Assert.Equal(2, iAsked);
+		}
+
+		[Fact]
 		public void DownloadErrorOffersRetry()
 		{
 			int iAsked = 0;
 			CDlgUpdateDownloader dlg = new CDlgUpdateDownloader(m_server.Url + "files/missing.msp", new CMsiPackageInstallerSyncImpl(), "Product", m_server.Log);
-			Assert.Equal(DialogResult.Cancel, UpdateServer.Drive(dlg.ShowDialog, form => form.GetType().Name == "MessageBoxForm" && UpdateServer.Answer(form, iAsked++ == 0 ? "Yes" : "No")));
+			Assert.Equal(DialogResult.Cancel, UpdateServer.Drive(dlg.ShowDialog, form => UpdateServer.Answer(form, "OK")
+				|| UpdateServer.Answer(form, form.Text != "!!Download error" || iAsked++ == 0 ? "Yes" : "No")));
 			Assert.True(m_server.LogText().Contains("Downloader: The user selected the option to try again."), m_server.LogText());
 		}
 	}

@@ -44,7 +44,6 @@ namespace VellaNex
             // 
             // m_wndCancelButton
             // 
-            this.m_wndCancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.m_wndCancelButton.Location = new System.Drawing.Point( 187, 79 );
             this.m_wndCancelButton.Name = "m_wndCancelButton";
             this.m_wndCancelButton.Size = new System.Drawing.Size( 75, 23 );

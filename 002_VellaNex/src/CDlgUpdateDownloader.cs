@@ -253,13 +253,8 @@ namespace VellaNex
         {
             try
             {
-                if( DialogResult.Yes == MessageBox.Show( "!!Are you sure you want to cancel setup download?",
-                     "!!Cancel setup download",
-                     MessageBoxButtons.YesNo,
-                     MessageBoxIcon.Question ) )
-                {
-                    this.DialogResult = DialogResult.Cancel;
-                }
+                // The closing asks the user.
+                Close();
             }
             catch( Exception ex )
             {
@@ -280,6 +275,7 @@ namespace VellaNex
                         MessageBoxIcon.Question ) )
                     {
                         this.DialogResult = DialogResult.None;
+                        e.Cancel = true;
                         return;
                     }
 
