@@ -51,29 +51,20 @@ namespace C2Common
 		/// </summary>
 		private static bool IsRunning(Process process, string strLocation)
 		{
-			string strCmdLine = "/proc/" + process.Id + "/cmdline";
 			if (!m_bProcFileSystem)
 			{
 				return string.Equals(process.MainModule.FileName, strLocation, StringComparison.OrdinalIgnoreCase);
 			}
 
-			string[] arrArgs;
 			try
 			{
-				arrArgs = File.ReadAllText(strCmdLine).Split('\0');
+				string[] arrArgs = File.ReadAllText("/proc/" + process.Id + "/cmdline").Split('\0');
+				return Array.Exists(arrArgs, strArg => Path.GetFileName(strArg) == Path.GetFileName(strLocation));
 			}
 			catch (IOException)
 			{
 				return false;			// The process has ended meanwhile
 			}
-			foreach (string strArg in arrArgs)
-			{
-				if (strArg.Length > 0 && Path.GetFileName(strArg) == Path.GetFileName(strLocation))
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 	}
 }

@@ -75,15 +75,13 @@ static Item *Nth(const char *kind, int byOther, const char *key, int index)
 static int CopyOut(const char *value, char *buf, int *len)
 {
 	int n = (int)strlen(value);
-	if (buf && len && *len > n)
-		strcpy(buf, value);
-	else if (buf && !len)
-		strcpy(buf, value);
-	else if (len)
+	if (len && (!buf || *len <= n))
 	{
 		*len = n;
 		return ERROR_MORE_DATA;
 	}
+	if (buf)
+		strcpy(buf, value);
 	if (len)
 		*len = n;
 	return ERROR_SUCCESS;
