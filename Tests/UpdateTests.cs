@@ -204,9 +204,19 @@ namespace Tests
 		public void DownloadErrorOffersRetry()
 		{
 			int iAsked = 0;
+			string strOther = null;
 			CDlgUpdateDownloader dlg = new CDlgUpdateDownloader(m_server.Url + "files/missing.msp", new CMsiPackageInstallerSyncImpl(), "Product", m_server.Log);
-			Assert.Equal(DialogResult.Cancel, UpdateServer.Drive(dlg.ShowDialog, form => UpdateServer.Answer(form, "OK")
-				|| UpdateServer.Answer(form, form.Text != "!!Download error" || iAsked++ == 0 ? "Yes" : "No")));
+			Assert.Equal(DialogResult.Cancel, UpdateServer.Drive(dlg.ShowDialog, form =>
+			{
+				if (form == dlg)
+					return false;
+				if (form.Text == "!!Download error")
+					return UpdateServer.Answer(form, iAsked++ == 0 ? "Yes" : "No");
+				strOther = form.Text;
+				return UpdateServer.Answer(form, "Yes") || UpdateServer.Answer(form, "OK");
+			}));
+			Assert.Null(strOther);
+			Assert.Equal(2, iAsked);
 			Assert.True(m_server.LogText().Contains("Downloader: The user selected the option to try again."), m_server.LogText());
 		}
 	}

@@ -18,6 +18,8 @@ namespace VellaNex
 
         private String m_strProductName;
 
+        private bool m_bDownloadFailed = false;
+
         private C2LogFileCSVManaged<CLogEntryDefault> m_logFile = null;
 
         public CDlgUpdateDownloader( String strSourceUrl, IMsiPackageInstaller installer, String strProductName,
@@ -120,6 +122,11 @@ namespace VellaNex
         {
             try
             {
+                if( InvokeRequired )
+                {
+                    this.BeginInvoke( new Action<string>( m_downloader_EventOnError ), new object[] { strError } );
+                    return;
+                }
                 m_logFile.Log( new CLogEntryDefault().ErrorMessageV(
                     "Downloader: Error while downloading: {0}", strError ) );
                 if( DialogResult.Yes == MessageBox.Show(
@@ -139,7 +146,11 @@ namespace VellaNex
                     m_downloader.Proceed();
                 }
                 else
+                {
+                    m_bDownloadFailed = true;
                     DialogResult = DialogResult.Cancel;
+                    Close();
+                }
             }
             catch( Exception ex )
             {
@@ -267,7 +278,7 @@ namespace VellaNex
         {
             try
             {
-                if( e.CloseReason == CloseReason.UserClosing && this.DialogResult != DialogResult.OK )
+                if( e.CloseReason == CloseReason.UserClosing && this.DialogResult != DialogResult.OK && !m_bDownloadFailed )
                     if( DialogResult.No == MessageBox.Show(
                         "!!Are you sure you want to cancel setup download?",
                         "!!Cancel setup download",
