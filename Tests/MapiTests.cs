@@ -28,13 +28,13 @@ namespace Tests
 		public void MessageReadsItsTextProperties()
 		{
 			int nOutstanding = MAPISubsystem.OutstandingReferences;
-			CMAPIMessageNative* pNative = NewMessage("Grüße\u0007\u0001 Mail");
+			CMAPIMessageNative* pNative = NewMessage("Grüße\u0007\u0001 Mail \U0001F600");
 			CMAPIMessage message = new CMAPIMessage(pNative);
 			Utils.ReleaseUnknown(&pNative->m_unknown);
 
-			Assert.Equal("Grüße   Mail", message.Subject);
-			Assert.Equal("Gr??e   Mail", message.GetProperty(TagEnumStandardPropID.PR_SUBJECT, false));
-			Assert.Equal("Grüße   Mail", message.GetProperty(0x0037001E, true));
+			Assert.Equal("Grüße   Mail \U0001F600", message.Subject);
+			Assert.Equal("Gr??e   Mail ??", message.GetProperty(TagEnumStandardPropID.PR_SUBJECT, false));
+			Assert.Equal("Grüße   Mail \U0001F600", message.GetProperty(0x0037001E, true));
 			COMException missing = Assert.Throws<COMException>(() => message.SenderName);
 			Assert.Equal(MAPISubsystem.MAPI_E_NOT_FOUND, missing.ErrorCode);
 

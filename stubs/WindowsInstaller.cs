@@ -18,6 +18,7 @@ namespace WindowsInstaller
 	{
 		void Execute(Record Params);
 		Record Fetch();
+		void Close();
 	}
 
 	public interface Record

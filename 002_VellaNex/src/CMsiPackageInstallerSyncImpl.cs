@@ -32,6 +32,9 @@ namespace VellaNex {
 			}
 
 			int res = CMsiInterop.MsiInstallProduct( strPackagePath, strCmdLine );
+			if( 0 != res ) {
+				throw new System.Exception( "Failed to install product" );
+			}
 		}
 		public void InstallPatch( string strPackagePath ) {
 			IntPtr ip = new IntPtr(0);

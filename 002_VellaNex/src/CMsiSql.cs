@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
 using WindowsInstaller;
@@ -23,6 +24,9 @@ namespace VellaNex {
 			if( null != property_record ) {
 				strResult = property_record.get_StringData( 1 );
 			}
+			property_view.Close();
+			Marshal.ReleaseComObject( property_view );
+			Marshal.ReleaseComObject( db );
 
 			return strResult;
 		}

@@ -62,7 +62,7 @@ namespace VellaNex
 			base.Stop();
 
 			// First try to gently stop the web service call. Then force it.
-			if(!this.WaitForKilledEvent(4000) && m_checker != null)
+			if(!this.WaitForKilledEvent(4000) && m_updateService != null)
 			{
 				try
 				{

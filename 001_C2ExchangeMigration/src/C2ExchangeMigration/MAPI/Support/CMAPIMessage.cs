@@ -74,7 +74,12 @@ namespace C2ExchangeMigration.MAPI.Support
 			char[] array = strProperty.ToCharArray();
 			for (int i = 0; i < array.Length; i++)
 			{
-				if (XmlConvert.IsXmlChar(array[i]))
+				if (i + 1 < array.Length && XmlConvert.IsXmlSurrogatePair(array[i + 1], array[i]))
+				{
+					stringBuilder.Append(array, i, 2);
+					i++;
+				}
+				else if (XmlConvert.IsXmlChar(array[i]))
 				{
 					stringBuilder.Append(array[i]);
 				}
