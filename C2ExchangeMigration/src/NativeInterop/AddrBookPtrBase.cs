@@ -12,9 +12,9 @@ namespace NativeInterop
 		/// Only the disposing path runs OnDispose; a call with false releases nothing in this
 		/// class.
 		/// </summary>
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
 				this.OnDispose();
 			}
