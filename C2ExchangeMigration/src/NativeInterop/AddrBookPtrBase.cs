@@ -29,14 +29,14 @@ namespace NativeInterop
 		[SpecialName]
 		public unsafe ATL.AddrBookMember* op_MemberSelection()
 		{
-			return (ATL.AddrBookMember*)((void*)this.NativePointer);
+			return (ATL.AddrBookMember*)this.NativePointer;
 		}
 
 		[return: MarshalAs(UnmanagedType.U1)]
 		[SpecialName]
 		public unsafe bool op_LogicalNot()
 		{
-			return (ulong)((IntPtr)this.NativePointer) == 0uL;
+			return this.NativePointer == null;
 		}
 
 		public void Dispose()

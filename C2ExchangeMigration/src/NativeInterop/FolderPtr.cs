@@ -82,7 +82,7 @@ namespace NativeInterop
 		[SpecialName]
 		public unsafe bool op_LogicalNot()
 		{
-			return (ulong)((IntPtr)this.NativePointer) == 0uL;
+			return this.NativePointer == null;
 		}
 
 		/// <summary>

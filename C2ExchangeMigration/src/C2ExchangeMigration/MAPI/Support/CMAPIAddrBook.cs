@@ -22,7 +22,7 @@ namespace C2ExchangeMigration.MAPI.Support
 				}
 				finally
 				{
-					((IDisposable)this.m_pAddrBook).Dispose();
+					this.m_pAddrBook.Dispose();
 				}
 			}
 			else

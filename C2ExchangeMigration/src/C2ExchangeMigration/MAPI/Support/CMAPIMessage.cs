@@ -24,7 +24,7 @@ namespace C2ExchangeMigration.MAPI.Support
 				}
 				finally
 				{
-					((IDisposable)this.m_pMessage).Dispose();
+					this.m_pMessage.Dispose();
 				}
 			}
 			else

@@ -14,21 +14,12 @@ namespace C2ExchangeMigration.MAPI.Support
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool StringEquals(ATL.ai* str1, sbyte* psz2)
 		{
-			return (byte)(Compare(str1, psz2) == 0 ? 1 : 0) != 0;
+			return Compare(str1, psz2) == 0;
 		}
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool StringNotEquals(ATL.ai* str1, sbyte* psz2)
 		{
-			int result;
-			if (Compare(str1, psz2) == 0)
-			{
-				result = 0;
-			}
-			else
-			{
-				result = 1;
-			}
-			return (byte)result != 0;
+			return Compare(str1, psz2) != 0;
 		}
 		internal unsafe static ATL.es* GetPointer(ATL.er* ptr)
 		{
@@ -43,7 +34,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			// A pointer holder counts as null when its first 4 bytes are zero. InitNull writes
 			// exactly that state.
-			return (byte)(*(int*)ptr == 0 ? 1 : 0) != 0;
+			return *(int*)ptr == 0;
 		}
 		internal unsafe static ATL.en* InitNull(ATL.en* ptr)
 		{
@@ -61,7 +52,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool IsNull(ATL.eu* ptr)
 		{
-			return (byte)(*(int*)ptr == 0 ? 1 : 0) != 0;
+			return *(int*)ptr == 0;
 		}
 		/// <summary>
 		/// An empty tree starts with a freshly created head node stored at offset 0. The size field
@@ -86,7 +77,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool IteratorEquals(std.el* left, std.el* right)
 		{
-			return (byte)(*(int*)left == *(int*)right ? 1 : 0) != 0;
+			return *(int*)left == *(int*)right;
 		}
 		internal unsafe static void DeleteHead(std.ey* tree)
 		{
@@ -205,7 +196,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void FreeNode(std.fe* tree, std.fd* node)
 		{
-			delete((void*)node);
+			delete(node);
 		}
 		internal unsafe static std.ex* NodeValue(std.fd* node)
 		{
@@ -245,7 +236,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void DeallocateNodes(std.fi* allocator, std.fd* nodes, uint count)
 		{
-			delete((void*)nodes);
+			delete(nodes);
 		}
 		/// <summary>
 		/// Node layout, with 4-byte pointers: left at 0, parent at 4, right at 8, color byte at 12,
@@ -270,7 +261,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool IteratorNotEquals(std.el* left, std.el* right)
 		{
-			return (byte)((byte)(*(int*)left == *(int*)right ? 1 : 0) == 0 ? 1 : 0) != 0;
+			return *(int*)left != *(int*)right;
 		}
 		internal unsafe static std.fg* InitIterator(std.fg* iterator, std.fd* node, std.ff* list)
 		{
@@ -297,7 +288,7 @@ namespace C2ExchangeMigration.MAPI.Support
 					// +4 by a CRecipient, which has to be destroyed before the node memory goes.
 					std.fd* value = (std.fd*)((nint)rootNode + 16);
 					cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
-					delete((void*)rootNode);
+					delete(rootNode);
 					rootNode = node;
 				} while (*(sbyte*)((nint)node + 13) == 0);
 			}
@@ -319,7 +310,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void DeallocateNodes(std.fj* allocator, std.fd* nodes, uint count)
 		{
-			delete((void*)nodes);
+			delete(nodes);
 		}
 		internal unsafe static sbyte* Color(std.fd* node)
 		{
@@ -454,7 +445,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -530,7 +521,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -538,11 +529,11 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			std.fd* value = (std.fd*)((nint)node + 16);
 			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
-			delete((void*)node);
+			delete(node);
 		}
 		internal unsafe static void FreeNode(std.ez* tree, std.fd* node)
 		{
-			delete((void*)node);
+			delete(node);
 		}
 		internal unsafe static std.ew* ResetIterator(std.ew* iterator)
 		{
@@ -579,7 +570,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -614,7 +605,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -628,9 +619,9 @@ namespace C2ExchangeMigration.MAPI.Support
 			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
 			if ((flags & 1u) != 0)
 			{
-				delete((void*)value);
+				delete(value);
 			}
-			return (void*)value;
+			return value;
 		}
 		internal unsafe static void DestructValue(std.ex* value)
 		{
@@ -673,7 +664,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -702,7 +693,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			{
 				if (!constructed)
 				{
-					delete((void*)memory, (void*)target);
+					delete(memory, target);
 				}
 			}
 		}
@@ -845,7 +836,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
 		internal unsafe static bool KeyLess(std.fb* comparator, int* left, int* right)
 		{
-			return (byte)(*left < *right ? 1 : 0) != 0;
+			return *left < *right;
 		}
 		internal unsafe static int Compare(sbyte* pszA, sbyte* pszB)
 		{
@@ -865,16 +856,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static int HasText(sbyte* psz, uint nMaxLength)
 		{
-			int result;
-			if ((nint)psz == 0)
-			{
-				result = 0;
-			}
-			else
-			{
-				result = 1;
-			}
-			return result;
+			return psz == null ? 0 : 1;
 		}
 		internal unsafe static int CompareNoCase(sbyte* pszA, sbyte* pszB)
 		{
