@@ -96,7 +96,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			get
 			{
 				// The Unicode flag is passed as true, so the tag is read in its Unicode form.
-				return this.GetProperty(new PropTag(3604510), true);
+				return this.GetProperty(new PropTag(TagEnumStandardPropID.PR_SUBJECT), true);
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			get
 			{
-				return this.GetProperty(new PropTag(203030558), true);
+				return this.GetProperty(new PropTag(TagEnumStandardPropID.PR_SENDER_NAME), true);
 			}
 		}
 
