@@ -10,7 +10,7 @@ namespace VellaNex {
 		public void InstallProduct( string strPackagePath ) {
 			// Need to reset the window to NULL, otherwise subsequent MSI function calls will fail.
 			IntPtr ip = new IntPtr(0);
-			int nButtons = CMsiInterop.MsiSetInternalUI( 5, ref ip );
+			CMsiInterop.MsiSetInternalUI( 5, ref ip );
 
 			String strProductId = CMsiSql.GetMsiProperty( strPackagePath, "ProductCode" );
 			bool bExists = false;

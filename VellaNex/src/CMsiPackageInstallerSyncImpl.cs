@@ -10,7 +10,7 @@ namespace VellaNex {
 		public void InstallProduct( string strPackagePath ) {
 			// Need to reset the window to NULL, otherwise subsequent MSI function calls will fail.
 			IntPtr ip = new IntPtr(0);
-			int nButtons = CMsiInterop.MsiSetInternalUI( 5, ref ip );
+			CMsiInterop.MsiSetInternalUI( 5, ref ip );
 
 			String strProductId = CMsiSql.GetMsiProperty( strPackagePath, "ProductCode" );
 			bool bExists = false;
@@ -38,7 +38,7 @@ namespace VellaNex {
 		}
 		public void InstallPatch( string strPackagePath ) {
 			IntPtr ip = new IntPtr(0);
-			int nButtons = CMsiInterop.MsiSetInternalUI( 5, ref ip );
+			CMsiInterop.MsiSetInternalUI( 5, ref ip );
 			int nResult = CMsiInterop.MsiApplyPatch( strPackagePath, null, 0, "" );
 			if( 0 != nResult ) {
 				throw new System.Exception( "Failed to apply patch" );
