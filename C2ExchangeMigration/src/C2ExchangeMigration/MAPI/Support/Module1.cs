@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using C2ExchangeMigration.MAPI.Support;
-
 
 namespace C2ExchangeMigration.MAPI.Support
 {
@@ -9,14 +7,14 @@ namespace C2ExchangeMigration.MAPI.Support
 	{
 		internal unsafe static void DestroyPair(std.ep* pair)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)pair + 4));
+			cde((CRecipient*)((nint)pair + 4));
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool StringEquals(ATL.ai* str1, sbyte* psz2)
 		{
 			return Compare(str1, psz2) == 0;
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool StringNotEquals(ATL.ai* str1, sbyte* psz2)
 		{
 			return Compare(str1, psz2) != 0;
@@ -29,7 +27,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			return (IMailUser**)ptr;
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IsNull(ATL.et* ptr)
 		{
 			// A pointer holder counts as null when its first 4 bytes are zero. InitNull writes
@@ -49,7 +47,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			return (IMAPITable**)ptr;
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IsNull(ATL.eu* ptr)
 		{
 			return *(int*)ptr == 0;
@@ -74,7 +72,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			return (std.ex*)(*(byte**)iterator + 16);
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IteratorEquals(std.el* left, std.el* right)
 		{
 			return *(int*)left == *(int*)right;
@@ -258,7 +256,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			return (std.fd**)((nint)node + 8);
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool IteratorNotEquals(std.el* left, std.el* right)
 		{
 			return *(int*)left != *(int*)right;
@@ -287,7 +285,7 @@ namespace C2ExchangeMigration.MAPI.Support
 					// The stored value starts at node offset 16. It holds an int key followed at
 					// +4 by a CRecipient, which has to be destroyed before the node memory goes.
 					std.fd* value = (std.fd*)((nint)rootNode + 16);
-					cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
+					cde((CRecipient*)((nint)value + 4));
 					delete(rootNode);
 					rootNode = node;
 				} while (*(sbyte*)((nint)node + 13) == 0);
@@ -423,7 +421,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void Destroy(std.fi* allocator, std.ex* target)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4));
+			cde((CRecipient*)((nint)target + 4));
 		}
 		/// <summary>
 		/// Copies a node link into storage that is already allocated. A null target is skipped, and
@@ -470,7 +468,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		{
 			return *(IMAPIProp**)((nint)prop + 4);
 		}
-		internal unsafe static C2ExchangeMigration.MAPI.Support.CRecipient* ForwardRecipient(C2ExchangeMigration.MAPI.Support.CRecipient* recipient)
+		internal unsafe static CRecipient* ForwardRecipient(CRecipient* recipient)
 		{
 			return recipient;
 		}
@@ -478,16 +476,16 @@ namespace C2ExchangeMigration.MAPI.Support
 		/// The key is stored first, then the recipient is copy-constructed at +4. DestroyPair
 		/// undoes only the recipient part.
 		/// </summary>
-		internal unsafe static std.ep* ConstructPair(std.ep* pair, int* key, C2ExchangeMigration.MAPI.Support.CRecipient* recipient, void** unused)
+		internal unsafe static std.ep* ConstructPair(std.ep* pair, int* key, CRecipient* recipient, void** unused)
 		{
 			*(int*)pair = *key;
-			cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)pair + 4), recipient);
+			cdd((CRecipient*)((nint)pair + 4), recipient);
 			return pair;
 		}
 		internal unsafe static std.ep* ConstructPair(std.ep* pair, std.ep* right, void** unused)
 		{
 			*(int*)pair = *(int*)right;
-			cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)pair + 4), (C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)right + 4));
+			cdd((CRecipient*)((nint)pair + 4), (CRecipient*)((nint)right + 4));
 			return pair;
 		}
 		internal unsafe static std.ep* ForwardPair(std.ep* pair)
@@ -499,7 +497,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void DestroyValue(std.fj* allocator, std.ex* target)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4));
+			cde((CRecipient*)((nint)target + 4));
 		}
 		internal unsafe static std.fd** MoveNodePointer(std.fd** value)
 		{
@@ -528,7 +526,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		internal unsafe static void DestroyNode(std.ev* tree, std.fd* node)
 		{
 			std.fd* value = (std.fd*)((nint)node + 16);
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
+			cde((CRecipient*)((nint)value + 4));
 			delete(node);
 		}
 		internal unsafe static void FreeNode(std.ez* tree, std.fd* node)
@@ -545,7 +543,7 @@ namespace C2ExchangeMigration.MAPI.Support
 			chn((std.fg*)iterator);
 			return iterator;
 		}
-		internal unsafe static C2ExchangeMigration.MAPI.Support.CRecipient* MoveRecipient(C2ExchangeMigration.MAPI.Support.CRecipient* recipient)
+		internal unsafe static CRecipient* MoveRecipient(CRecipient* recipient)
 		{
 			return recipient;
 		}
@@ -562,7 +560,7 @@ namespace C2ExchangeMigration.MAPI.Support
 				if (target != null)
 				{
 					*(int*)target = *(int*)source;
-					cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4), (C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)source + 4));
+					cdd((CRecipient*)((nint)target + 4), (CRecipient*)((nint)source + 4));
 				}
 				constructed = true;
 			}
@@ -587,7 +585,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void Destroy(std.fj* allocator, std.ex* target)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4));
+			cde((CRecipient*)((nint)target + 4));
 		}
 		internal unsafe static void Construct(std.fj* allocator, std.fd** target, std.fd** source)
 		{
@@ -616,7 +614,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		/// </summary>
 		internal unsafe static void* DeletingDestructor(std.ex* value, uint flags)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
+			cde((CRecipient*)((nint)value + 4));
 			if ((flags & 1u) != 0)
 			{
 				delete(value);
@@ -625,7 +623,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		}
 		internal unsafe static void DestructValue(std.ex* value)
 		{
-			cde((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4));
+			cde((CRecipient*)((nint)value + 4));
 		}
 		/// <summary>
 		/// 67108863 is the most 64-byte nodes whose total size fits in 32 bits. Keep it in step
@@ -656,7 +654,7 @@ namespace C2ExchangeMigration.MAPI.Support
 				if (target != null)
 				{
 					*(int*)target = *(int*)source;
-					cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4), (C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)source + 4));
+					cdd((CRecipient*)((nint)target + 4), (CRecipient*)((nint)source + 4));
 				}
 				constructed = true;
 			}
@@ -685,7 +683,7 @@ namespace C2ExchangeMigration.MAPI.Support
 				if (target != null)
 				{
 					*(int*)target = *(int*)source;
-					cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)target + 4), (C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)source + 4));
+					cdd((CRecipient*)((nint)target + 4), (CRecipient*)((nint)source + 4));
 				}
 				constructed = true;
 			}
@@ -700,7 +698,7 @@ namespace C2ExchangeMigration.MAPI.Support
 		internal unsafe static std.ex* CopyConstructValue(std.ex* value, std.ep* right, void** unused)
 		{
 			*(int*)value = *(int*)right;
-			cdd((C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)value + 4), (C2ExchangeMigration.MAPI.Support.CRecipient*)((nint)right + 4));
+			cdd((CRecipient*)((nint)value + 4), (CRecipient*)((nint)right + 4));
 			return value;
 		}
 		internal unsafe static void delete(void* memory, void* place)
@@ -833,7 +831,7 @@ namespace C2ExchangeMigration.MAPI.Support
 					break;
 			}
 		}
-		[return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+		[return: MarshalAs(UnmanagedType.U1)]
 		internal unsafe static bool KeyLess(std.fb* comparator, int* left, int* right)
 		{
 			return *left < *right;
