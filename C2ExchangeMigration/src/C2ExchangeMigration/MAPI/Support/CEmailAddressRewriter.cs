@@ -39,10 +39,9 @@ namespace C2ExchangeMigration.MAPI.Support
 
 		protected unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 		{
-			AddrBookPtr pAddrBook = this.m_pAddrBook;
-			if (pAddrBook.NativePointer != null)
+			if (this.m_pAddrBook.NativePointer != null)
 			{
-				pAddrBook.Release();
+				this.m_pAddrBook.Release();
 			}
 		}
 

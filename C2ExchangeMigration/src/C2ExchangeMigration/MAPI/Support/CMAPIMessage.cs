@@ -61,10 +61,9 @@ namespace C2ExchangeMigration.MAPI.Support
 
 		protected unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 		{
-			MessagePtr pMessage = this.m_pMessage;
-			if (pMessage.NativePointer != null)
+			if (this.m_pMessage.NativePointer != null)
 			{
-				pMessage.Release();
+				this.m_pMessage.Release();
 			}
 		}
 

@@ -52,10 +52,9 @@ namespace C2ExchangeMigration.MAPI.Support
 		/// </summary>
 		protected unsafe void InternalCleanup([MarshalAs(UnmanagedType.U1)] bool bDisposing)
 		{
-			MessagesPtr pMessages = this.m_pMessages;
-			if (pMessages.NativePointer != null)
+			if (this.m_pMessages.NativePointer != null)
 			{
-				pMessages.Release();
+				this.m_pMessages.Release();
 			}
 		}
 
